@@ -959,6 +959,6 @@ public class ColoringScript : MonoBehaviour {
 		}
 		Globals.saveStickers (Globals.iSelectedImage);
 		#endregion
-		SceneManager.LoadScene("main_menu_l");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("main_menu_l");
 	}
 }

@@ -391,14 +391,13 @@ public class ColorsScript : MonoBehaviour {
             }
             else
             {
-                // Integer division: the portrait scale is Screen.width/480 rounded down.
-                float fScale = (Screen.width / 480);
+                float fScale = cvs.scaleFactor;
                 iStepsN = (int)(((Input.mousePosition.x - iCenterW) / fScale + colorSize2));
                 iStepsN /= (int)colorSize;
 
                 if (Input.mousePosition.x < iCenterW)
                 {
-                    if (Input.mousePosition.x - iCenterW <= colorSize2)
+                    if (Mathf.Abs(Input.mousePosition.x - iCenterW) > colorSize2 * cvs.scaleFactor)
                     {
                         iStepsN--;
                     }

@@ -119,13 +119,12 @@ public class Globals
     }
 
     /// <summary>
-    /// sfx and music fall back to -1 when no setting is stored, which differs from their field
-    /// defaults of 1.
+    /// sfx and music fall back to on (1), their field defaults, when no setting is stored.
     /// </summary>
     public static void loadGlobals()
     {
         rotationIdx = PlayerPrefs.GetInt("rotation", 0);
-        sfxState = PlayerPrefs.GetInt("sfx", -1);
-        musicState = PlayerPrefs.GetInt("music", -1);
+        sfxState = PlayerPrefs.GetInt("sfx", 1);
+        musicState = PlayerPrefs.GetInt("music", 1);
     }
 }

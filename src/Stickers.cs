@@ -50,6 +50,8 @@ public class Stickers : MonoBehaviour
                 rt.anchoredPosition = new Vector3(Globals.actualLevelStickers[a, 1], Globals.actualLevelStickers[a, 2], 0);
                 tmpgo.GetComponent<stickerSelf>().setIndex((int)Globals.actualLevelStickers[a, 0]);
                 tmpgo.GetComponent<stickerSelf>().setRealImgIdx((int)Globals.actualLevelStickers[a, 3]);
+                // The row is taken, so the other orientation's Stickers does not restore it again.
+                Globals.actualLevelStickers[a, 0] = -1;
                 // Clearing rt keeps Update from dragging the last restored sticker under the
                 // mouse.
                 rt = null;
@@ -63,7 +65,7 @@ public class Stickers : MonoBehaviour
         for (int a = 0; a < goStickerHolder.transform.childCount; a++)
         {
             tmp = goStickerHolder.transform.GetChild(a).GetComponent<stickerSelf>();
-            tmp.setPosition(stickerObjects[getIndex(tmp.getIndex())].position);
+            tmp.setPosition(stickerObjects[getIndex(tmp.getImgIdx())].position);
         }
     }
     public void Recalculate()
@@ -187,6 +189,7 @@ public class Stickers : MonoBehaviour
             // Removal happens only with brush 2 and no drag in progress.
             if (Globals.brush == 2)
             {
+                updateTargetPositions();
                 t.GetComponent<stickerSelf>().moveAndDestroy();
             }
         }
