@@ -143,6 +143,13 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
+        /// <summary>Instantiate of a component copies its GameObject and gives the copy's component.</summary>
+        internal override Object copy()
+        {
+            GameObject go = (GameObject)gameObject.copy();
+            return go.components[gameObject.components.IndexOf(this)];
+        }
+
         internal virtual Component copyTo(GameObject go)
         {
             Component c = (Component)MemberwiseClone();
