@@ -75,7 +75,7 @@ public class ColorsScript : MonoBehaviour {
 
     /// <summary>
     /// Offset of the first visible cell into the colour or pattern list; shared by both strips and
-    /// reset to 0 once its magnitude reaches the list length.
+    /// brought back into range by the list length once its magnitude reaches it.
     /// </summary>
     static int diff = 0;
     static Vector3 vecUp = new Vector3(0, 1, 0);
@@ -270,7 +270,7 @@ public class ColorsScript : MonoBehaviour {
 
     /// <summary>
     /// Gives cell i the colour at (i + diff) wrapped into the table. A single wrap is enough only
-    /// while |i + diff| stays under two table lengths, which the diff reset keeps true.
+    /// while |i + diff| stays under two table lengths, which bringing diff back into range keeps true.
     /// </summary>
     private void fillColorArray(int i)
     {
@@ -288,7 +288,7 @@ public class ColorsScript : MonoBehaviour {
 
         if (Mathf.Abs(diff) >= _iMaxColors)
         {
-            diff = 0;
+            diff %= _iMaxColors;
         }
 
         allImages[i].sprite = img;
@@ -311,7 +311,7 @@ public class ColorsScript : MonoBehaviour {
 
         if (Mathf.Abs(diff) >= _iMaxPatterns)
         {
-            diff = 0;
+            diff %= _iMaxPatterns;
         }
 
         allImages[i].sprite = sprPatterns[actIdx];
@@ -467,7 +467,7 @@ public class ColorsScript : MonoBehaviour {
 
             if (Mathf.Abs(diff) >= _iMaxPatterns)
             {
-                diff = 0;
+                diff %= _iMaxPatterns;
             }
 
             allImages[i].sprite = sprPatterns[actIdx];
@@ -504,7 +504,7 @@ public class ColorsScript : MonoBehaviour {
 
             if (Mathf.Abs(diff) >= _iMaxColors)
             {
-                diff = 0;
+                diff %= _iMaxColors;
             }
 
             allImages[i].sprite = img;
@@ -541,7 +541,7 @@ public class ColorsScript : MonoBehaviour {
 
                 if (Mathf.Abs(diff) >= _iMaxPatterns)
                 {
-                    diff = 0;
+                    diff %= _iMaxPatterns;
                 }
 
                 allImages[i].sprite = sprPatterns[actIdx];
@@ -566,7 +566,7 @@ public class ColorsScript : MonoBehaviour {
 
                 if (Mathf.Abs(diff) >= _iMaxColors)
                 {
-                    diff = 0;
+                    diff %= _iMaxColors;
                 }
 
                 allImages[i].color = _tmpColors[actIdx];

@@ -25,6 +25,13 @@ public class StripTests : GameTest
         }
         Assert.Equal(color("#DFD4C8"), cell(13));
         Assert.Equal(color("#C5AC96"), cell(14));
+        // Taps of four cells whose offset passes the end of the list.
+        for (int i = 0; i < 4; i++)
+        {
+            Color tapped = cell(11);
+            run("strip 40 440", "release 40 440");
+            Assert.Equal(tapped, Globals.selectedColor);
+        }
     }
 
     [Fact]
