@@ -135,7 +135,7 @@ public class ColoringScript : MonoBehaviour {
 		int tmpCnt = 0;
 		int tmpMod = 150;
 		int tmpMod2 = 150;
-		for (int j = 0; j < _iTexH-1; ++j) {
+		for (int j = 0; j < _iTexH; ++j) {
 			for (int i = 0; i < _iTexW; ++i) {
 				// Example: pixel (155, 2) gives 155 % 150 + 2 * 150 = 305, the pixel at column 5,
 				// row 2 of the tile.
@@ -179,7 +179,7 @@ public class ColoringScript : MonoBehaviour {
 		_iTexBrushW = sprBrush.texture.width;
 		_iTexBrushH = sprBrush.texture.height;
 		_iTexBrushW2 = _iTexBrushW / 2;
-		_iTexBrushH2 = _iTexBrushW / 2;
+		_iTexBrushH2 = _iTexBrushH / 2;
 		BrushHCicle = _iTexBrushH - 1;
 		BrushWCicle = _iTexBrushW - 1;
 		//required for drag
@@ -253,7 +253,7 @@ public class ColoringScript : MonoBehaviour {
 		}
 		float aspectRatio = getAspectRatio(Screen.width, Screen.height);
 		_fImageRealW = tmpSpr.rect.width * aspectRatio;
-		_fImageRealH = tmpSpr.rect.width * (aspectRatio);
+		_fImageRealH = tmpSpr.rect.height * (aspectRatio);
 		mouseDiff.x = (Screen.width - _fImageRealW) / 2;
 		mouseDiff.y = (Screen.height - _fImageRealH) / 2;
 		mouseDiff.z = 0;
@@ -559,8 +559,8 @@ public class ColoringScript : MonoBehaviour {
 					// A brush pixel is written only where the brush mask is set and the image
 					// pixel belongs to the region picked on press, so strokes never cross a black
 					// outline into a neighbouring area.
-					if (_brushArray [j, i] == 1 && indexedArray [_iCalculatedIdx] == selectedIndex) {
-						paint(_iCalculatedIdx, j, i, x+i, y+j);
+					if (_brushArray [i, j] == 1 && indexedArray [_iCalculatedIdx] == selectedIndex) {
+						paint(_iCalculatedIdx, i, j, x+i, y+j);
 					}
 				}
 			}
@@ -568,10 +568,8 @@ public class ColoringScript : MonoBehaviour {
 	}
 	void paint(int idx, int x, int y, int posX, int posY)
 	{
-		// Brush 0 reads the colour array as [y, x] and the others as [x, y]; a square brush
-		// texture gives the same bounds either way.
 		if (Globals.brush == 0) {
-			pxColor = _colBrushArray [y, x];
+			pxColor = _colBrushArray [x, y];
 			// Plain alpha blend: brush alpha 0.25 with paint red 1 over image red 0 gives 0.25;
 			// the result is always opaque.
 			colorOUT.r = paintColor.r * pxColor.a + imageCol [idx].r * (1 - pxColor.a);

@@ -22,6 +22,9 @@ public class StartTests : GameTest
     public void openShowsSavedWorkPanelsAndStickers()
     {
         savePicture(3, t => t.SetPixel(10, 10, Color.black));
+        Texture2D tall = new Texture2D(448, 460);
+        tall.SetPixels(Enumerable.Repeat(Color.white, 448 * 460).ToArray());
+        File.WriteAllBytes(Path.Combine(dataPath, "img_save_1.png"), tall.EncodeToPNG());
         setting("id50=2\nposx50=250\nposy50=260\nrii50=" + Globals.levelStickers[10]);
         string screen = run("open 2", "show");
         Assert.Equal(Color.black, picture.GetPixel(10, 10));
@@ -31,6 +34,9 @@ public class StartTests : GameTest
         Stickers st = rotation.stickerScript_l;
         Assert.Equal(Enumerable.Range(8, 4).Select(i => st.stickers[Globals.levelStickers[i]]), st.buttonsImage.Select(b => b.sprite));
         Assert.Same(st.stickers[Globals.levelStickers[10]], holder.GetChild(0).GetComponent<Image>().sprite);
+        // A picture 460 high lies centred by its own height, so (400, 240) is its pixel (224, 230).
+        run("back", "open 0", "tool 6", "press 400 240", "release 400 240");
+        Assert.Equal(Globals.selectedColor, picture.GetPixel(224, 230));
     }
 
     [Fact]
