@@ -173,7 +173,6 @@ public class ColoringScript : MonoBehaviour {
 		size2 = size / 2;
 		imageCol = _tmpImage.GetPixels();
 		_iTextureSize = _tmpImage.width * _tmpImage.height;
-		// ******* 04.23 4, szamolhato optimalizacio begin**********
 		_iTexW = _tmpImage.width;
 		_iTexH = _tmpImage.height;
 		_iTexBrushW = sprBrush.texture.width;
@@ -183,21 +182,14 @@ public class ColoringScript : MonoBehaviour {
 		BrushHCicle = _iTexBrushH - 1;
 		BrushWCicle = _iTexBrushW - 1;
 		//required for drag
-		_iRelImgW = (int)((float)_iTexW * _fScaleX);
-		_iRelImgH = (int)((float)_iTexH * _fScaleY);
-		//********1 *************
+		_iRelImgW = (int)(_iTexW * _fScaleX);
+		_iRelImgH = (int)(_iTexH * _fScaleY);
 		recBounds = GetComponent<Image> ().sprite.rect;
-		//*********2************
 		fDiffX = (Screen.width - _iTexW) / 2;
 		fDiffY = (Screen.height - _iTexH) / 2;
 
-		// ******* 04.23 4, szamolhato optimalizacio end**********
-
-		//************3*************
 		_iPatternIdx = new int[_iTextureSize];
-		//************4*************
-		int s = 150*150-1;
-		int tmpInt = s;
+		int tmpInt = 150*150-1;
 		for (int j = 0; j < _tmpImage.height; ++j) {
 			for (int i = 0; i < _tmpImage.width; ++i) {
 				_iPatternIdx [j*_tmpImage.width + i] = tmpInt;
@@ -219,14 +211,14 @@ public class ColoringScript : MonoBehaviour {
 	{
 		// The ratio is always 1 or more, whichever side is longer, so portrait and landscape
 		// screens are handled alike.
-		float ratio = (w > h) ? (float)w/(float)h : (float)h/(float)w;
+		float ratio = (w > h) ? (float)w/h : (float)h/w;
 		//4:3
 		if (ratio == 4 / 3f) {
 			// Exact 4:3 screens scale by the long side against 800; others average the long side
 			// over 800 and the short side over 480, for example 1600x960 gives (2 + 2) / 2 = 2.
-			return (w > h) ? (float)w / 800f : (float)h / 800f;
+			return (w > h) ? w / 800f : h / 800f;
 		} else {
-			return (w > h) ? ((float)w / 800f + (float)h / 480f) / 2f : ((float)w / 480f + (float)h / 800f) / 2f;
+			return (w > h) ? (w / 800f + h / 480f) / 2f : (w / 480f + h / 800f) / 2f;
 		}
 	}
 
@@ -253,7 +245,7 @@ public class ColoringScript : MonoBehaviour {
 		}
 		float aspectRatio = getAspectRatio(Screen.width, Screen.height);
 		_fImageRealW = tmpSpr.rect.width * aspectRatio;
-		_fImageRealH = tmpSpr.rect.height * (aspectRatio);
+		_fImageRealH = tmpSpr.rect.height * aspectRatio;
 		mouseDiff.x = (Screen.width - _fImageRealW) / 2;
 		mouseDiff.y = (Screen.height - _fImageRealH) / 2;
 		mouseDiff.z = 0;
@@ -863,8 +855,7 @@ public class ColoringScript : MonoBehaviour {
 	{
 		undoArr [arrIdx] = _tmpImage.GetPixels();
 		goInUndoArray [arrIdx] = go;
-		// The literal 3 is UNDO_STEPS - 1; both must change together.
-		if (++arrIdx > 3) {
+		if (++arrIdx > UNDO_STEPS - 1) {
 			arrIdx = 0;
 		}
 		enableUndoButton ();
@@ -942,7 +933,7 @@ public class ColoringScript : MonoBehaviour {
 		RectTransform rt;
 		// Up to 25 sticker slots are written; unused slots hold -1 in all four fields, and
 		// stickers beyond 25 are not saved.
-		for (int i = 0; i < 25; ++i) {
+		for (int i = 0; i < Globals.MAX_STICKERS; ++i) {
 			Globals.actualLevelStickers [i, 0] = -1;
 			Globals.actualLevelStickers [i, 1] = -1;
 			Globals.actualLevelStickers [i, 2] = -1;
