@@ -36,7 +36,7 @@ public class Stickers : MonoBehaviour
         // and before any drag.
         Recalculate();
 
-        for (int a = 0; a < 25; a++)
+        for (int a = 0; a < Globals.MAX_STICKERS; a++)
         {
             // Saved rows hold slot index, anchored x, anchored y and sprite index; -1 in column 0
             // marks an empty row.
@@ -73,8 +73,8 @@ public class Stickers : MonoBehaviour
         size = MainScreenRT.rect.size;
         // Converts screen pixels to canvas units, e.g. a 1920-wide screen over a 960-wide canvas
         // gives 2, so mouse x 600 maps to 300.
-        tmpW = Screen.width / size.x;
-        tmpH = Screen.height / size.y;
+        _fScaleX = Screen.width / size.x;
+        _fScaleY = Screen.height / size.y;
         // Half the picture's width, used for both axes, so the drop area is a square.
         imgSize = mainImage.GetComponent<RectTransform>().rect.size.x / 2;
         _rtImage = mainImage.GetComponent<RectTransform>();
@@ -103,7 +103,7 @@ public class Stickers : MonoBehaviour
     {
         // The isShadowed flags make these calls change colours only when the 25-sticker limit is
         // reached or left.
-        if (goStickerHolder.transform.childCount >= 25)
+        if (goStickerHolder.transform.childCount >= Globals.MAX_STICKERS)
         {
             shadowStickers();
         }
@@ -115,7 +115,7 @@ public class Stickers : MonoBehaviour
         if (rt != null)
         {
             // Lifts the sticker a quarter of a sprite's height above the pointer.
-            rt.anchoredPosition = new Vector3((Input.mousePosition.x) / tmpW, (Input.mousePosition.y) / tmpH + stickers[0].rect.size.y / 4, 0);
+            rt.anchoredPosition = new Vector3(Input.mousePosition.x / _fScaleX, Input.mousePosition.y / _fScaleY + stickers[0].rect.size.y / 4, 0);
         }
         if (Input.GetMouseButtonUp(0))
         {
@@ -136,7 +136,7 @@ public class Stickers : MonoBehaviour
         }
     }
     public ModeManagerScript mms;
-    float tmpW, tmpH, tmpRatio;
+    float _fScaleX, _fScaleY, tmpRatio;
     public Image[] buttonsImageBack;
     public Image[] buttonsImage;
     float imgSize;
@@ -146,14 +146,14 @@ public class Stickers : MonoBehaviour
         if (!mms.canUseInstruments())
             return;
         // Caps the picture at 25 stickers, matching the 25 saved rows.
-        if (goStickerHolder.transform.childCount >= 25)
+        if (goStickerHolder.transform.childCount >= Globals.MAX_STICKERS)
             return;
         tmpgo = Instantiate(newSticker, goStickerHolder.transform, false);
         rt = tmpgo.GetComponent<RectTransform>();
         tmpgo.transform.localScale = new Vector3(1, 1, 1);
         tmpgo.SetActive(true);
         tmpgo.GetComponent<Image>().sprite = buttonsImage[idx].sprite;
-        rt.anchoredPosition = new Vector3((Input.mousePosition.x) / tmpW, (Input.mousePosition.y) / tmpH, 0);
+        rt.anchoredPosition = new Vector3(Input.mousePosition.x / _fScaleX, Input.mousePosition.y / _fScaleY, 0);
         tmpgo.GetComponent<stickerSelf>().setPosition(rt.position);
         tmpgo.GetComponent<stickerSelf>().setIndex(idx);
         tmpgo.GetComponent<stickerSelf>().setRealImgIdx(realIdxs[idx]);
