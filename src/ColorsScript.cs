@@ -200,8 +200,6 @@ public class ColorsScript : MonoBehaviour {
         _iMaxColors = strColors.Length;
         _iMaxPatterns = sprPatterns.Length;
 
-        int halfPatternSize = sprPatterns.Length;
-
         float fStartY = -colorSize * (ARRAY_SIZE / 2);
         int iStartX = (int)-(ARRAY_SIZE / 2 * colorSize);
         // In landscape the cells are stacked along y but start from iStartX; both values equal
@@ -365,18 +363,16 @@ public class ColorsScript : MonoBehaviour {
 
         if (Vector2.Distance(vecFirstTouch, Input.mousePosition) <= 10f)
         {
-            int iCenterH = (int)(Screen.height / 2);
-            int iCenterW = (int)(Screen.width / 2);
+            int iCenterH = Screen.height / 2;
+            int iCenterW = Screen.width / 2;
 
             int iStepsN;
             if (bLandscape)
             {
-                float fScale = cvs.scaleFactor;
-
                 // Converts the screen distance from the centre into canvas units, adds half a cell
                 // and divides by the cell size to get a cell count. For example, 120 units above
                 // centre gives (120+25)/50 = 2 steps.
-                iStepsN = (int)(((Input.mousePosition.y - iCenterH) / fScale + colorSize2));
+                iStepsN = (int)(((Input.mousePosition.y - iCenterH) / cvs.scaleFactor + colorSize2));
                 iStepsN /= (int)colorSize;
 
                 // Integer division truncates toward zero, so below the centre one extra step is
@@ -391,8 +387,7 @@ public class ColorsScript : MonoBehaviour {
             }
             else
             {
-                float fScale = cvs.scaleFactor;
-                iStepsN = (int)(((Input.mousePosition.x - iCenterW) / fScale + colorSize2));
+                iStepsN = (int)(((Input.mousePosition.x - iCenterW) / cvs.scaleFactor + colorSize2));
                 iStepsN /= (int)colorSize;
 
                 if (Input.mousePosition.x < iCenterW)
@@ -419,7 +414,7 @@ public class ColorsScript : MonoBehaviour {
     {
         colorParent.transform.localPosition = containerBasePos;
 
-        if (Mathf.Abs(_fStepCounter) >= 25)
+        if (Mathf.Abs(_fStepCounter) >= colorSize2)
         {
             rearangeArray(_fStepCounter > 0 ? -1 : 1);
         }

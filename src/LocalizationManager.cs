@@ -50,7 +50,7 @@ public class LocalizationManager
         }
         catch (KeyNotFoundException nfEx)
         {
-            Debug.Log(((KeyNotFoundException)nfEx).Message.ToString());
+            Debug.Log(nfEx.Message);
             return string.Empty;
         }
     }

@@ -100,7 +100,7 @@ public class Rotation : MonoBehaviour {
     {
         if (landscape)
         {
-            aspectRatio = (float)Screen.width / (float)Screen.height;
+            aspectRatio = (float)Screen.width / Screen.height;
             // Exact float comparison, so only an exact 4:3 screen changes the scaler's match mode.
             if (aspectRatio == (800f / 600f))
             {
@@ -132,11 +132,11 @@ public class Rotation : MonoBehaviour {
         {
             if (Screen.width > Screen.height)
             {
-                aspectRatio = (float)Screen.width / (float)Screen.height;
+                aspectRatio = (float)Screen.width / Screen.height;
             }
             else
             {
-                aspectRatio = (float)Screen.height / (float)Screen.width;
+                aspectRatio = (float)Screen.height / Screen.width;
             }
 
             if (aspectRatio == (800f / 600f))
