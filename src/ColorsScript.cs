@@ -433,7 +433,7 @@ public class ColorsScript : MonoBehaviour {
 
     /// <summary>
     /// Restores the pattern offset that was last stored. rearangeArray(0) then runs the normal
-    /// refresh, which also resets diff if it is out of range.
+    /// refresh, which also brings diff back into range.
     /// </summary>
     public void swapToPattern()
     {
