@@ -261,9 +261,15 @@ public class Game
     /// <summary>Missing art: a blank white placeholder of the size the code needs.</summary>
     static Sprite blank(int w, int h)
     {
+        return Sprite.Create(solid(w, h, Color.white), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 100f);
+    }
+
+    /// <summary>A texture of one colour.</summary>
+    public static Texture2D solid(int w, int h, Color c)
+    {
         Texture2D tex = new Texture2D(w, h);
-        tex.SetPixels(Enumerable.Repeat(Color.white, w * h).ToArray());
-        return Sprite.Create(tex, new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 100f);
+        tex.SetPixels(Enumerable.Repeat(c, w * h).ToArray());
+        return tex;
     }
 
     static Sprite[] blanks(int count, int size)

@@ -70,17 +70,10 @@ public abstract class GameTest : IDisposable
         return c;
     }
 
-    protected static Texture2D solid(int w, int h, Color c)
-    {
-        Texture2D t = new Texture2D(w, h);
-        t.SetPixels(Enumerable.Repeat(c, w * h).ToArray());
-        return t;
-    }
-
     /// <summary>Saved work for picture n (img_save_n.png): white with what draw adds.</summary>
     protected void savePicture(int n, Action<Texture2D> draw)
     {
-        Texture2D t = solid(448, 448, Color.white);
+        Texture2D t = Game.solid(448, 448, Color.white);
         draw(t);
         File.WriteAllBytes(Path.Combine(dataPath, "img_save_" + n + ".png"), t.EncodeToPNG());
     }

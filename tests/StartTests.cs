@@ -22,7 +22,7 @@ public class StartTests : GameTest
     public void openShowsSavedWorkPanelsAndStickers()
     {
         savePicture(3, t => t.SetPixel(10, 10, Color.black));
-        File.WriteAllBytes(Path.Combine(dataPath, "img_save_1.png"), solid(448, 460, Color.white).EncodeToPNG());
+        File.WriteAllBytes(Path.Combine(dataPath, "img_save_1.png"), Game.solid(448, 460, Color.white).EncodeToPNG());
         setting("id50=2\nposx50=250\nposy50=260\nrii50=" + Globals.levelStickers[10]);
         string screen = run("open 2", "show");
         Assert.Equal(Color.black, picture.GetPixel(10, 10));
@@ -87,8 +87,8 @@ public class StartTests : GameTest
     public void renderTestDrawsTheBrushAtItsRect()
     {
         RT_test rt = new GameObject().AddComponent<RT_test>();
-        rt.sprTes = Sprite.Create(solid(450, 450, Color.black), new Rect(0, 0, 450, 450), Vector3.zero, 100);
-        rt.brush = solid(30, 30, Color.white);
+        rt.sprTes = Sprite.Create(Game.solid(450, 450, Color.black), new Rect(0, 0, 450, 450), Vector3.zero, 100);
+        rt.brush = Game.solid(30, 30, Color.white);
         rt.rt = new RenderTexture(450, 450, 0);
         rt.mat = new Material();
         Engine.frame();
